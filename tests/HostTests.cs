@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
 using ABB.Robotics.Tps.Controls;
-using ABB.Robotics.Tps.Windows.Forms;
 using Xunit;
 
 namespace Tests
@@ -10,10 +9,8 @@ namespace Tests
   {
     static void LogOn(Control screen, string user, string password)
     {
-      ((System.Windows.Forms.ComboBox)Ui.Named(screen, "LogInOutUserCbox")).SelectedItem = user;
-      Ui.PasswordBox(screen).Text = password;
-      ((GTPUMasterDialog)Ui.Named(screen, "LogInOut")).Menu.MenuItems[1].PerformClick();
-      Ui.Pump();
+      ((ComboBox)Ui.Named(screen, "LogInOutUserCbox")).SelectedItem = user;
+      Ui.LogIn(screen, password);
     }
 
     static string AnswerLogOff(Control screen, string answer)

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ABB.Robotics.Dcl;
 using ABB.Robotics.Tps.Resources;
+using GTPUMasterDialog = ABB.Robotics.Tps.Windows.Forms.GTPUMasterDialog;
 using ABB.Robotics.WinCore.TPAppFwk.Base;
 
 namespace Tests
@@ -39,6 +40,14 @@ namespace Tests
     public static Control Named(Control root, string name) { return Find<Control>(root, c => c.Name == name); }
 
     public static TextBox PasswordBox(Control root) { return Find<TextBox>(root, t => t.PasswordChar == '*'); }
+
+    /// <summary>Types the password and clicks Login (menu item 1) on the log-on screen.</summary>
+    public static void LogIn(Control screen, string password)
+    {
+      PasswordBox(screen).Text = password;
+      ((GTPUMasterDialog)Named(screen, "LogInOut")).Menu.MenuItems[1].PerformClick();
+      Pump();
+    }
 
     public static void Click(Control root, string buttonText)
     {
