@@ -7,9 +7,7 @@ using ABB.Robotics.WinCore.TPAppFwk.Base;
 using ABB.Robotics.WinCore.TPAppFwkRuntime;
 using Xunit;
 using AlphaPad = ABB.Robotics.Tps.Windows.Forms.AlphaPad;
-using GTPUMasterDialog = ABB.Robotics.Tps.Windows.Forms.GTPUMasterDialog;
 using ListView = ABB.Robotics.Tps.Windows.Forms.ListView;
-using MenuItem = ABB.Robotics.Tps.Windows.Forms.MenuItem;
 
 namespace Tests
 {
@@ -35,8 +33,6 @@ namespace Tests
       return form;
     }
 
-    MenuItem Item(int index) { return ((GTPUMasterDialog)Ui.Named(_screen, "LogInOut")).Menu.MenuItems[index]; }
-
     [Fact]
     public void BootLogOnListsUpToSevenUsersAndLogsOnWithTheRightPassword()
     {
@@ -45,12 +41,12 @@ namespace Tests
       Assert.True(users.Visible);
       Assert.Equal(SevenUsers.Select(u => u.Split(':')[0]), users.Items.Cast<string>());
       Assert.Equal(0, users.SelectedIndex);
-      Assert.False(Item(1).Enabled);
+      Assert.False(Ui.Item(_screen, 1).Enabled);
       Ui.PasswordBox(form).Text = "b2";
-      Assert.True(Item(1).Enabled);
+      Assert.True(Ui.Item(_screen, 1).Enabled);
       users.SelectedIndex = 2;
       Assert.Equal(string.Empty, Ui.PasswordBox(form).Text);
-      Assert.False(Item(1).Enabled);
+      Assert.False(Ui.Item(_screen, 1).Enabled);
 
       Ui.LogIn(_screen, "b2");
       Assert.Equal("Bob", Ui.CurrentUser());
@@ -78,7 +74,7 @@ namespace Tests
     {
       Boot(SevenUsers);
       using (Controller controller = new Controller()) controller.Logon("Ann", "a1");
-      Item(0).PerformClick();
+      Ui.Item(_screen, 0).PerformClick();
       Ui.Pump();
       Assert.Equal("Default User", Ui.CurrentUser());
     }
@@ -104,7 +100,7 @@ namespace Tests
       pad.SelectedText = " secret ";
       Ui.Click(pad, "OK");
       Assert.Equal("secret", Ui.PasswordBox(_screen).Text);
-      Assert.True(Item(1).Enabled);
+      Assert.True(Ui.Item(_screen, 1).Enabled);
 
       pad = OpenPad();
       Assert.Equal("secret", pad.SelectedText);

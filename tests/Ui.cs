@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using ABB.Robotics.Dcl;
 using ABB.Robotics.Tps.Resources;
 using GTPUMasterDialog = ABB.Robotics.Tps.Windows.Forms.GTPUMasterDialog;
+using MenuItem = ABB.Robotics.Tps.Windows.Forms.MenuItem;
 using ABB.Robotics.WinCore.TPAppFwk.Base;
 
 namespace Tests
@@ -41,11 +42,17 @@ namespace Tests
 
     public static TextBox PasswordBox(Control root) { return Find<TextBox>(root, t => t.PasswordChar == '*'); }
 
+    /// <summary>Menu item of the log-on screen: 0 is the default user, 1 is Login.</summary>
+    public static MenuItem Item(Control screen, int index)
+    {
+      return ((GTPUMasterDialog)Named(screen, "LogInOut")).Menu.MenuItems[index];
+    }
+
     /// <summary>Types the password and clicks Login (menu item 1) on the log-on screen.</summary>
     public static void LogIn(Control screen, string password)
     {
       PasswordBox(screen).Text = password;
-      ((GTPUMasterDialog)Named(screen, "LogInOut")).Menu.MenuItems[1].PerformClick();
+      Item(screen, 1).PerformClick();
       Pump();
     }
 
