@@ -107,6 +107,9 @@ namespace Tests
       pad.SelectedText = "other";
       Ui.Click(pad, "Cancel");
       Assert.Equal("secret", Ui.PasswordBox(_screen).Text);
+
+      ((ComboBox)Ui.Named(_screen, "LogInOutUserCbox")).SelectedIndex = 1;
+      Assert.Equal(string.Empty, OpenPad().SelectedText);
     }
 
     AlphaPad OpenPad()
@@ -125,9 +128,15 @@ namespace Tests
       Assert.True(user.Visible);
       Assert.Equal("Default User", user.Text);
 
-      user.Text = "Bob";
+      user.Text = "Bo";
       Ui.Click(form, "...");
       Control list = Ui.Named(_screen, "UsersSelectionDialog");
+      Assert.Equal("Default User", Ui.Find<ListView>(list, v => true).SelectedItem.Text);
+      Ui.Click(list, "Cancel");
+
+      user.Text = "Bob";
+      Ui.Click(form, "...");
+      list = Ui.Named(_screen, "UsersSelectionDialog");
       ListView view = Ui.Find<ListView>(list, v => true);
       Assert.Equal("Bob", view.SelectedItem.Text);
       Ui.PasswordBox(form).Text = "b2";

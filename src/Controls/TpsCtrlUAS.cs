@@ -318,6 +318,7 @@ namespace ABB.Robotics.Tps.Controls
 				// Changing user clears the password so it is never sent for another user; the
 				// clear also disables Login through _textBox1_TextChanged.
 				this._textBox1.Text = string.Empty;
+				this._password = string.Empty;
 			}
 			catch (System.Exception except)
 			{
@@ -332,6 +333,7 @@ namespace ABB.Robotics.Tps.Controls
 				this._newUser = this._userInputTextBox.Text;
 				// Same rule as for the combo box: a new user name empties the password.
 				this._textBox1.Text = string.Empty;
+				this._password = string.Empty;
 			}
 			catch (System.Exception except)
 			{

@@ -106,8 +106,8 @@ namespace ABB.Robotics.Tps.Controls
 							}
 						}
 					}
-					// Select one item in the list
-					listView1.SelectedIndex = nSelected; 
+					// Select one item in the list: the first user when no name matches
+					listView1.SelectedIndex = bFound ? 0 : nSelected; 
 				}
 			}
 			catch (GeneralException gex)
