@@ -125,13 +125,13 @@ namespace ABB.Robotics.Tps.Controls
 				this._UserInputSelectionButton.Visible = false;
 
 				ArrayList userList = this._dclController.GetUserList();
-				int nRacks = userList.Count;
+				int nUsers = userList.Count;
 
-				if (nRacks > 0)
+				if (nUsers > 0)
 				{
 					// For example, with 8 users the text box shows the first user, and the full
 					// list is only reachable through the selection dialog.
-					if (nRacks > 7)
+					if (nUsers > 7)
 					{
 						this._userInputTextBox.Visible = true;
 						this._UserInputSelectionButton.Visible = true;
