@@ -13,13 +13,13 @@ namespace ABB.Robotics.Tps.Controls
   /// </summary>
   internal class TpsCtrlUAS : ABB.Robotics.Tps.Windows.Forms.GTPUMasterDialog_Input1
   {
-    private ABB.Robotics.Tps.Windows.Forms.ComboBox _comboBox1;
+    private ABB.Robotics.Tps.Windows.Forms.ComboBox _userComboBox;
     private System.Windows.Forms.TextBox _userInputTextBox;
-    private System.Windows.Forms.TextBox _textBox1;
-    private ABB.Robotics.Tps.Windows.Forms.Button _button1;
+    private System.Windows.Forms.TextBox _passwordTextBox;
+    private ABB.Robotics.Tps.Windows.Forms.Button _alphaPadButton;
     private ABB.Robotics.Tps.Windows.Forms.Button _UserInputSelectionButton;
-    private System.Windows.Forms.Label _label1;
-    private System.Windows.Forms.Label _label2;
+    private System.Windows.Forms.Label _userLabel;
+    private System.Windows.Forms.Label _passwordLabel;
 
     private readonly ITafTPDialogSite _iTafSite = null;
     private ABB.Robotics.Dcl.Controller _dclController = null;
@@ -89,7 +89,7 @@ namespace ABB.Robotics.Tps.Controls
     /// </summary>
     public void UpDatePassword()
     {      
-      _password = _textBox1.Text;
+      _password = _passwordTextBox.Text;
     }
 
     #region Initialzie
@@ -120,7 +120,7 @@ namespace ABB.Robotics.Tps.Controls
     {
 			try
 			{
-				this._comboBox1.Visible = false;
+				this._userComboBox.Visible = false;
 				this._userInputTextBox.Visible = false;
 				this._UserInputSelectionButton.Visible = false;
 
@@ -142,15 +142,15 @@ namespace ABB.Robotics.Tps.Controls
 					}
 					else
 					{
-						this._comboBox1.Visible = true;
+						this._userComboBox.Visible = true;
 
 						foreach (string user in userList)
 						{
-							this._comboBox1.Items.Add(user);
+							this._userComboBox.Items.Add(user);
 						}
 						// This raises SelectedIndexChanged, so _onUserChanged sets NewUser to the
 						// first user.
-						this._comboBox1.SelectedIndex = 0;
+						this._userComboBox.SelectedIndex = 0;
 					}
 				}
 			}
@@ -171,12 +171,12 @@ namespace ABB.Robotics.Tps.Controls
 			{
 				if( disposing )
 				{
-					this._comboBox1.Dispose();
+					this._userComboBox.Dispose();
 					this._userInputTextBox.Dispose();
-					this._textBox1.Dispose();
-					this._button1.Dispose();
-					this._label1.Dispose();
-					this._label2.Dispose();
+					this._passwordTextBox.Dispose();
+					this._alphaPadButton.Dispose();
+					this._userLabel.Dispose();
+					this._passwordLabel.Dispose();
 					
 					// The null check and reset below keep a repeated Dispose from disposing the
 					// controller twice.
@@ -211,34 +211,34 @@ namespace ABB.Robotics.Tps.Controls
 				//
 				this.Menu = new ABB.Robotics.Tps.Windows.Forms.MainMenu();
 				
-				// ComboBox1
+				// UserComboBox
 				//
-				this._comboBox1 = new ABB.Robotics.Tps.Windows.Forms.ComboBox();
-				this._comboBox1.Location = new System.Drawing.Point(40, 50);
-				this._comboBox1.Size = new System.Drawing.Size(350, 32);
-				this._comboBox1.SelectedIndexChanged += new System.EventHandler (this._onUserChanged);
+				this._userComboBox = new ABB.Robotics.Tps.Windows.Forms.ComboBox();
+				this._userComboBox.Location = new System.Drawing.Point(40, 50);
+				this._userComboBox.Size = new System.Drawing.Size(350, 32);
+				this._userComboBox.SelectedIndexChanged += new System.EventHandler (this._onUserChanged);
 
 				this._userInputTextBox = new System.Windows.Forms.TextBox();
 				this._userInputTextBox.Location = new System.Drawing.Point(40, 50);
 				this._userInputTextBox.Size = new System.Drawing.Size(350, 32);
-				this._userInputTextBox.TextChanged += new System.EventHandler (this._onUserChanged1);
+				this._userInputTextBox.TextChanged += new System.EventHandler (this._onUserInputChanged);
 
-				// TextBox1
+				// PasswordTextBox
 				//
-				this._textBox1 = new System.Windows.Forms.TextBox();
-				this._textBox1.Location = new System.Drawing.Point(40, 150);
-				this._textBox1.Size = new System.Drawing.Size(268, 32);
-				this._textBox1.Font = ABB.Robotics.Tps.Windows.Forms.TpsFont.Font12b;
-				this._textBox1.PasswordChar = '*';
-				this._textBox1.TextChanged += new System.EventHandler (this._textBox1_TextChanged);
+				this._passwordTextBox = new System.Windows.Forms.TextBox();
+				this._passwordTextBox.Location = new System.Drawing.Point(40, 150);
+				this._passwordTextBox.Size = new System.Drawing.Size(268, 32);
+				this._passwordTextBox.Font = ABB.Robotics.Tps.Windows.Forms.TpsFont.Font12b;
+				this._passwordTextBox.PasswordChar = '*';
+				this._passwordTextBox.TextChanged += new System.EventHandler (this._passwordTextBox_TextChanged);
 
-				// Button1
+				// AlphaPadButton
 				//
-				this._button1 = new ABB.Robotics.Tps.Windows.Forms.Button();
-				this._button1.Location = new System.Drawing.Point(320, 150);
-				this._button1.Size = new System.Drawing.Size(74, 32);
-				this._button1.Text = this._tpsRM.GetString("COMMON_TXT_FDLGABC");
-				this._button1.Click += new System.EventHandler(this._btAlphaPad_Click);
+				this._alphaPadButton = new ABB.Robotics.Tps.Windows.Forms.Button();
+				this._alphaPadButton.Location = new System.Drawing.Point(320, 150);
+				this._alphaPadButton.Size = new System.Drawing.Size(74, 32);
+				this._alphaPadButton.Text = this._tpsRM.GetString("COMMON_TXT_FDLGABC");
+				this._alphaPadButton.Click += new System.EventHandler(this._btAlphaPad_Click);
 
 				// UserDialogButton
 				//
@@ -248,29 +248,29 @@ namespace ABB.Robotics.Tps.Controls
 				this._UserInputSelectionButton.Text = "...";
 				this._UserInputSelectionButton.Click += new System.EventHandler(this._UserInputSelectionButton_Click);
 
-				// Label
+				// UserLabel
 				//
-				this._label1 = new System.Windows.Forms.Label();
-				this._label1.Location = new System.Drawing.Point(44, 10);
-				this._label1.Size = new System.Drawing.Size(200, 32);
-				this._label1.Font = ABB.Robotics.Tps.Windows.Forms.TpsFont.Font12b;
-				this._label1.Text = this._tpsRM.GetString("VIEWUAS_TXT_USER");
+				this._userLabel = new System.Windows.Forms.Label();
+				this._userLabel.Location = new System.Drawing.Point(44, 10);
+				this._userLabel.Size = new System.Drawing.Size(200, 32);
+				this._userLabel.Font = ABB.Robotics.Tps.Windows.Forms.TpsFont.Font12b;
+				this._userLabel.Text = this._tpsRM.GetString("VIEWUAS_TXT_USER");
 
-				// Label2
+				// PasswordLabel
 				//
-				this._label2 = new System.Windows.Forms.Label();
-				this._label2.Location = new System.Drawing.Point(40, 110);
-				this._label2.Size = new System.Drawing.Size(200, 32);
-				this._label2.Font = ABB.Robotics.Tps.Windows.Forms.TpsFont.Font12b;
-				this._label2.Text = this._tpsRM.GetString("VIEWUAS_TXT_PASSWORD");
+				this._passwordLabel = new System.Windows.Forms.Label();
+				this._passwordLabel.Location = new System.Drawing.Point(40, 110);
+				this._passwordLabel.Size = new System.Drawing.Size(200, 32);
+				this._passwordLabel.Font = ABB.Robotics.Tps.Windows.Forms.TpsFont.Font12b;
+				this._passwordLabel.Text = this._tpsRM.GetString("VIEWUAS_TXT_PASSWORD");
 
 				// TpsCtrlUAS
 				//
-				this.MainPanel.Controls.Add(_label2);
-				this.MainPanel.Controls.Add(_label1);
-				this.MainPanel.Controls.Add(_button1);
-				this.MainPanel.Controls.Add(_textBox1);
-				this.MainPanel.Controls.Add(_comboBox1);
+				this.MainPanel.Controls.Add(_passwordLabel);
+				this.MainPanel.Controls.Add(_userLabel);
+				this.MainPanel.Controls.Add(_alphaPadButton);
+				this.MainPanel.Controls.Add(_passwordTextBox);
+				this.MainPanel.Controls.Add(_userComboBox);
 				this.MainPanel.Controls.Add(_userInputTextBox);
 				this.MainPanel.Controls.Add(_UserInputSelectionButton);
 
@@ -306,18 +306,18 @@ namespace ABB.Robotics.Tps.Controls
     private void ABBinit()
     {
       //For test automation. Don't change name!
-      _comboBox1.Name = "LogInOutUserCbox";
-      _button1.Name = "LogInOutAbcBtn";
+      _userComboBox.Name = "LogInOutUserCbox";
+      _alphaPadButton.Name = "LogInOutAbcBtn";
     }
 
     private void _onUserChanged (object sender, System.EventArgs e)
     {
 			try
 			{
-				this._newUser = this._comboBox1.SelectedItem.ToString();
+				this._newUser = this._userComboBox.SelectedItem.ToString();
 				// Changing user clears the password so it is never sent for another user; the
-				// clear also disables Login through _textBox1_TextChanged.
-				this._textBox1.Text = string.Empty;
+				// clear also disables Login through _passwordTextBox_TextChanged.
+				this._passwordTextBox.Text = string.Empty;
 				this._password = string.Empty;
 			}
 			catch (System.Exception except)
@@ -326,18 +326,18 @@ namespace ABB.Robotics.Tps.Controls
 			}
     }
 
-		private void _onUserChanged1 (object sender, System.EventArgs e)
+		private void _onUserInputChanged (object sender, System.EventArgs e)
 		{
 			try
 			{
 				this._newUser = this._userInputTextBox.Text;
 				// Same rule as for the combo box: a new user name empties the password.
-				this._textBox1.Text = string.Empty;
+				this._passwordTextBox.Text = string.Empty;
 				this._password = string.Empty;
 			}
 			catch (System.Exception except)
 			{
-				ABB.Robotics.Dcl.ExceptionHelp.HandleException (this, "_onUserChanged1", except);
+				ABB.Robotics.Dcl.ExceptionHelp.HandleException (this, "_onUserInputChanged", except);
 			}
 		}
     /// <summary>
@@ -349,11 +349,11 @@ namespace ABB.Robotics.Tps.Controls
 			try
 			{
 				bool colsVisible = true;
-				AlphaPad dd = new AlphaPad(colsVisible);
-				dd.Closing += new System.ComponentModel.CancelEventHandler(this._OnAlphapad_Closing);
-				dd.Closed += new EventHandler(this._OnAlphapad_Closed);
-				dd.SelectedText = this._password;
-				dd.ShowMe (this);
+				AlphaPad alphaPad = new AlphaPad(colsVisible);
+				alphaPad.Closing += new System.ComponentModel.CancelEventHandler(this._OnAlphapad_Closing);
+				alphaPad.Closed += new EventHandler(this._OnAlphapad_Closed);
+				alphaPad.SelectedText = this._password;
+				alphaPad.ShowMe (this);
 			}
 			catch (System.Exception except)
 			{
@@ -367,7 +367,7 @@ namespace ABB.Robotics.Tps.Controls
 			{
 				// The dialog opens with the current user preselected.
 				UsersSelectionDialog dlg = new UsersSelectionDialog(this._dclController, this._newUser);
-				dlg.Closed += new EventHandler(this.aDialog_Closed);
+				dlg.Closed += new EventHandler(this._usersSelectionDialog_Closed);
 				dlg.ShowMe (this);
 			}
 			catch (System.Exception except)
@@ -379,19 +379,19 @@ namespace ABB.Robotics.Tps.Controls
 			}
 		}
 
-		private void aDialog_Closed(object sender, System.EventArgs e)
+		private void _usersSelectionDialog_Closed(object sender, System.EventArgs e)
 		{
 			try
 			{
 				UsersSelectionDialog aUsersDialog = sender as UsersSelectionDialog;
 				if (aUsersDialog != null)
 				{
-					// Only OK changes the user. Setting the text box also raises _onUserChanged1,
+					// Only OK changes the user. Setting the text box also raises _onUserInputChanged,
 					// and the dialog is disposed whatever the result.
 					if (aUsersDialog.DialogResult == System.Windows.Forms.DialogResult.OK)
 					{
 						this._newUser = aUsersDialog.NewUserName;
-						this._textBox1.Text = string.Empty;
+						this._passwordTextBox.Text = string.Empty;
 						this._userInputTextBox.Text = this._newUser;
 					}
 					aUsersDialog.Dispose();
@@ -401,7 +401,7 @@ namespace ABB.Robotics.Tps.Controls
 			{
 				ABB.Robotics.Dcl.ExceptionHelp.HandleException (
 					this,
-					"aDialog_Closed",
+					"_usersSelectionDialog_Closed",
 					e1);
 			}
 		}
@@ -410,7 +410,7 @@ namespace ABB.Robotics.Tps.Controls
     {
 			try
 			{
-				AlphaPad AlphaPad = (AlphaPad)sender;
+				AlphaPad alphaPad = (AlphaPad)sender;
 			}
 			catch (System.Exception except)
 			{
@@ -423,16 +423,16 @@ namespace ABB.Robotics.Tps.Controls
     {
 			try
 			{
-					ABB.Robotics.Tps.Windows.Forms.AlphaPad AlphaPad = 
+					ABB.Robotics.Tps.Windows.Forms.AlphaPad alphaPad = 
 					sender as ABB.Robotics.Tps.Windows.Forms.AlphaPad;
 
-				if (AlphaPad.DialogResult == System.Windows.Forms.DialogResult.OK) 
+				if (alphaPad.DialogResult == System.Windows.Forms.DialogResult.OK) 
 				{
 					// Leading and trailing spaces typed on the pad are dropped from the password.
-					this._password = AlphaPad.SelectedText.Trim();
-					this._textBox1.Text = this._password;
+					this._password = alphaPad.SelectedText.Trim();
+					this._passwordTextBox.Text = this._password;
 				}
-				AlphaPad.Dispose();
+				alphaPad.Dispose();
 			}		
 			catch (System.Exception except)
 			{
@@ -441,12 +441,12 @@ namespace ABB.Robotics.Tps.Controls
     }
 
 
-    private void _textBox1_TextChanged(object sender, System.EventArgs e)
+    private void _passwordTextBox_TextChanged(object sender, System.EventArgs e)
     {
 
       // Login (menu item 1) is enabled only while the password box is non-empty, so an empty
       // password can only be sent through the default user.
-      if (_textBox1.Text.Length > 0)
+      if (_passwordTextBox.Text.Length > 0)
       {
         Menu.MenuItems[1].Enabled = true;
       }
