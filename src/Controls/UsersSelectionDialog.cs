@@ -86,19 +86,19 @@ namespace ABB.Robotics.Tps.Controls
 					// Counts the users ahead of the first name that matches UserNameToSelected;
 					// e.g. for users "a", "b", "c" and "b" this stops at 1.
 					int nSelected = 0;
-					bool bFound = true;
+					bool bNotFound = true;
 					foreach (string str in ary)
 					{
 						listView1.Items.Add(new ABB.Robotics.Tps.Windows.Forms.ListViewItem(str));
 						// Once a match is found, later entries are still added to the list but no
 						// longer move the index.
-						if (bFound == true)
+						if (bNotFound == true)
 						{
 							// string.Compare without options is case-sensitive and culture-aware,
 							// so "Admin" and "admin" do not match.
 							if (string.Compare(str, UserNameToSelected) == 0)
 							{
-								bFound = false;
+								bNotFound = false;
 							}
 							else
 							{
@@ -107,7 +107,7 @@ namespace ABB.Robotics.Tps.Controls
 						}
 					}
 					// Select one item in the list: the first user when no name matches
-					listView1.SelectedIndex = bFound ? 0 : nSelected; 
+					listView1.SelectedIndex = bNotFound ? 0 : nSelected; 
 				}
 			}
 			catch (GeneralException gex)
