@@ -414,7 +414,7 @@ namespace ABB.Robotics.Tps.Controls
 			}
 			catch (System.Exception except)
 			{
-				ABB.Robotics.Dcl.ExceptionHelp.HandleException (this, "_OnAlphaPad_Closing", except);
+				ABB.Robotics.Dcl.ExceptionHelp.HandleException (this, "_OnAlphapad_Closing", except);
 			}
     }
 
@@ -436,7 +436,7 @@ namespace ABB.Robotics.Tps.Controls
 			}		
 			catch (System.Exception except)
 			{
-				ABB.Robotics.Dcl.ExceptionHelp.HandleException (this, "_btAlphaPad_Closed", except);
+				ABB.Robotics.Dcl.ExceptionHelp.HandleException (this, "_OnAlphapad_Closed", except);
 			}
     }
 
